@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using LevitonCloudStandIn;
 using LevitonDecoraDriver.Definitions;
 using LevitonDecoraDriver.Models;
 using Xunit;
@@ -44,6 +45,38 @@ namespace LevitonDecoraDriver.Tests
 
             Assert.Equal(new[] { "light:isOn", "sceneController:scenes" }, _heard.Select(h => h.Id));
             Assert.Equal(false, _heard[0].Value);
+        }
+
+        [Fact]
+        public void RecallActivatesSceneInCloudAndMarksItActive()
+        {
+            var cloud = new LevitonCloud("http://127.0.0.1:5391/", "1", "2");
+            var entity = NewEntity("http://127.0.0.1:5391", true);
+            entity.SyncScenes(new[] { new LevitonScene { Id = "1" }, new LevitonScene { Id = "2" }, new LevitonScene { Id = "3" } });
+
+            entity.SceneControllerRecallScene("2");
+            Assert.Equal(new[] { "r1/2" }, cloud.Activated);
+            Assert.Equal(new[] { false, true, false }, entity.SceneControllerScenes.Values.Select(s => s.IsActive));
+            Assert.Equal(2, _heard.Count(h => h.Id == "sceneController:scenes"));
+
+            entity.SceneControllerRecallScene("3");
+            Assert.StartsWith("Leviton: ActivateScene failed for id=3", _log.Last());
+            Assert.True(entity.SceneControllerScenes["2"].IsActive);
+        }
+
+        [Fact]
+        public void RecallDoesNothingWithoutLicenceOrId()
+        {
+            var cloud = new LevitonCloud("http://127.0.0.1:5392/", "1");
+            var entity = NewEntity("http://127.0.0.1:5392", false);
+            entity.SyncScenes(new[] { new LevitonScene { Id = "1" } });
+
+            entity.SceneControllerRecallScene("1");
+            Assert.Empty(cloud.Activated);
+            Assert.False(entity.SceneControllerScenes["1"].IsActive);
+
+            entity.SceneControllerRecallScene("");
+            Assert.Equal(new[] { "Leviton: recallScene called with empty sceneId." }, _log);
         }
     }
 }
