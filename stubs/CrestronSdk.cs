@@ -24,7 +24,7 @@ namespace Crestron.DeviceDrivers.SDK.EntityModel
         {
         }
 
-        // The host hears every property change here: the property id and its value.
+        // The host hears each property change here.
         public event Action<string, DriverEntityValue> PropertyChanged;
 
         protected void NotifyPropertyChanged(string propertyId, DriverEntityValue value)
